@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public partial class spawnmoveScript : MonoBehaviour
+{
+    public spawnmoveScript() {}
+    public void Start()
+    {
+        // Captured once, so the wave stays centred on the starting top edge even though the object
+        // moves.
+        Offset = transform.position.y + transform.localScale.y;
+    }
+    public void FixedUpdate()
+    {
+        Step += 0.05f;
+        // Restarts the phase before the float grows large enough to lose precision.
+        if (!(Step <= 99999))
+            Step = 2;
+
+        float position_1 = Mathf.Sin(Step) + Offset;
+        Vector3 pos = transform.position;
+        pos.y = position_1;
+        transform.position = pos;
+        float position_2 = Mathf.Sin(Step) + Offset;
+        pos = transform.position;
+        // Z takes the same value as Y.
+        pos.z = position_2;
+        transform.position = pos;
+    }
+    public void Main() {}
+}
