@@ -4,6 +4,8 @@ using UnityEngine;
 [System.Serializable]
 public partial class spawnmoveScript : MonoBehaviour
 {
+    public float Step;
+    public float Offset;
     public spawnmoveScript() {}
     public void Start()
     {

@@ -4,6 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public partial class specter_moveScript : MonoBehaviour
 {
+    public float speed;
     public specter_moveScript() {}
     /// <summary>
     /// Moves speed units per second along local negative X, independent of frame rate.
