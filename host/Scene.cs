@@ -246,9 +246,7 @@ public class Scene
                     Repetitions = 1,
                     Waves = new[]
                     {
-                        MakeWave(8, 0.4f, 0, 0),
-                        MakeWave(8, 0.3f, 0.25f, 0),
-                        MakeWave(8, 0.3f, 0.2f, 0.25f),
+                        MakeWave(10, 0.4f, 0.25f, 0.2f),
                     },
                 },
                 new WaveBlock
