@@ -267,7 +267,7 @@ public class JobTests : Harness
         CameraJuicer.Instance.AddJuice(30);
         Run("wait 0.1");
 
-        Assert.True(Scene.Chroma.GetFloat("_AberrationScaleMultiplier") > 0.4f);
+        Assert.True(Scene.Chroma.GetFloat("_AberrationScaleMultiplier") > 0.5f);
         Assert.NotEqual(cutoff, Scene.HighPass.cutoffFrequency);
         Assert.NotEqual(0, Scene.Camera.transform.position.x);
     }
