@@ -48,20 +48,22 @@ namespace UnityEngine
             var step = new[] { direction.x, direction.y };
             return Colliders().Where(c =>
             {
+                var min = c.Min;
+                var max = c.Max;
                 float near = 0;
                 float far = float.PositiveInfinity;
                 for (int axis = 0; axis < 2; axis++)
                 {
                     if (step[axis] == 0)
                     {
-                        if (start[axis] < c.Min[axis] || start[axis] > c.Max[axis])
+                        if (start[axis] < min[axis] || start[axis] > max[axis])
                         {
                             return false;
                         }
                         continue;
                     }
-                    float t1 = (c.Min[axis] - start[axis]) / step[axis];
-                    float t2 = (c.Max[axis] - start[axis]) / step[axis];
+                    float t1 = (min[axis] - start[axis]) / step[axis];
+                    float t2 = (max[axis] - start[axis]) / step[axis];
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
@@ -80,6 +82,8 @@ namespace UnityEngine
         internal static void Step()
         {
             var colliders = Colliders();
+            var min = colliders.Select(c => c.Min).ToArray();
+            var max = colliders.Select(c => c.Max).ToArray();
             var touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Length; i++)
             {
@@ -88,7 +92,7 @@ namespace UnityEngine
                     var a = colliders[i];
                     var b = colliders[j];
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject
-                        && a.Min[0] < b.Max[0] && b.Min[0] < a.Max[0] && a.Min[1] < b.Max[1] && b.Min[1] < a.Max[1])
+                        && min[i][0] < max[j][0] && min[j][0] < max[i][0] && min[i][1] < max[j][1] && min[j][1] < max[i][1])
                     {
                         touching.Add((a, b));
                     }
