@@ -63,7 +63,7 @@ public static class Program
                 Release();
                 break;
             case "click" when words.Length == 2:
-                if (!scene.Buttons.TryGetValue(words[1], out var button) || !scene.OnScreen(button.Button.gameObject))
+                if (!scene.Buttons.TryGetValue(words[1], out var button) || !button.Button.gameObject.activeInHierarchy)
                 {
                     return words[1] + " is not on screen\n";
                 }
@@ -119,11 +119,11 @@ public static class Program
         var screen = new StringBuilder();
         var game = scene.GameManager;
         screen.AppendLine($"state: {game.State} | time scale: {Time.timeScale:0.##} | continues: {game.Continues} | kills: {game.TotalKills}");
-        foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => scene.OnScreen(t.gameObject)))
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             screen.AppendLine(text.gameObject.name + ": " + text.text);
         }
-        var buttons = scene.Buttons.Where(b => scene.OnScreen(b.Value.Button.gameObject) && b.Value.Button.interactable).Select(b => b.Key);
+        var buttons = scene.Buttons.Where(b => b.Value.Button.gameObject.activeInHierarchy && b.Value.Button.interactable).Select(b => b.Key);
         screen.AppendLine("buttons: " + string.Join(" ", buttons));
         foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
         {

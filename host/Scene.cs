@@ -8,8 +8,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// Builds what the engine's scene would hold, inactive, then activates it. The engine's objects
-/// have no parents; the host keeps the layout's parents only to tell what is on screen.
+/// Builds what the engine's scene would hold, inactive, then activates it.
 /// </summary>
 public class Scene
 {
@@ -26,7 +25,6 @@ public class Scene
     public LineRenderer Trail;
     public LazyDisabler Flare;
 
-    private readonly Dictionary<GameObject, GameObject> _parents = new Dictionary<GameObject, GameObject>();
     private readonly List<GameObject> _startActive = new List<GameObject>();
 
     public Scene()
@@ -155,21 +153,13 @@ public class Scene
         World.Step(1 / 60f);
     }
 
-    /// <summary>
-    /// An object that is shown when it and all its layout parents are active.
-    /// </summary>
-    public bool OnScreen(GameObject go)
-    {
-        return go.activeSelf && (!_parents.TryGetValue(go, out var parent) || OnScreen(parent));
-    }
-
     private GameObject Make(string name, GameObject parent = null, bool active = true)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         if (parent != null)
         {
-            _parents[go] = parent;
+            go.transform.SetParent(parent.transform);
         }
         if (active)
         {

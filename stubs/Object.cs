@@ -1,6 +1,6 @@
 // Stand-in for the game engine's object model: Object, GameObject, Component, Behaviour,
 // MonoBehaviour and Transform, with the engine's activation rules (Awake once, then OnEnable;
-// OnDisable on deactivation). Objects have no parents.
+// OnDisable on deactivation) through parents. Positions are world positions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,11 +13,11 @@ namespace UnityEngine
         public string name;
 
         /// <summary>
-        /// Components of active objects only.
+        /// Components of objects active in the hierarchy only.
         /// </summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return World.Objects.Where(o => o.activeSelf).SelectMany(o => o.Components).OfType<T>().ToArray();
+            return World.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<T>().ToArray();
         }
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -45,9 +45,14 @@ namespace UnityEngine
             get { return _active; }
         }
 
+        public bool activeInHierarchy
+        {
+            get { return _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+        }
+
         public static GameObject Find(string name)
         {
-            return World.Objects.FirstOrDefault(o => o.activeSelf && o.name == name);
+            return World.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
         }
 
         public T AddComponent<T>() where T : Component
@@ -65,7 +70,7 @@ namespace UnityEngine
                 }
             }
             var component = Attach(type);
-            if (_active && component is Behaviour behaviour)
+            if (activeInHierarchy && component is Behaviour behaviour)
             {
                 World.Wake(behaviour);
             }
@@ -91,23 +96,32 @@ namespace UnityEngine
             {
                 return;
             }
+            var changing = Descendants().Where(o => o.activeInHierarchy != value).ToArray();
             _active = value;
-            foreach (var behaviour in Components.OfType<Behaviour>().ToArray())
+            // Parents first; an Awake may switch an object off again, the rest then stay asleep.
+            foreach (var go in changing)
             {
-                // An Awake may switch the object off again; the rest then stay asleep.
-                if (value && _active)
+                foreach (var behaviour in go.Components.OfType<Behaviour>().ToArray())
                 {
-                    World.Wake(behaviour);
+                    if (value && go.activeInHierarchy)
+                    {
+                        World.Wake(behaviour);
+                    }
+                    else if (!value)
+                    {
+                        World.Disable(behaviour);
+                    }
                 }
-                else if (!value)
+                if (!value)
                 {
-                    World.Disable(behaviour);
+                    World.StopCoroutines(go);
                 }
             }
-            if (!value)
-            {
-                World.StopCoroutines(this);
-            }
+        }
+
+        private IEnumerable<GameObject> Descendants()
+        {
+            return new[] { this }.Concat(transform.Children.SelectMany(c => c.gameObject.Descendants()));
         }
     }
 
@@ -143,7 +157,7 @@ namespace UnityEngine
                 {
                     World.Disable(this);
                 }
-                else if (gameObject.activeSelf && Awoken)
+                else if (gameObject.activeInHierarchy && Awoken)
                 {
                     World.Wake(this);
                 }
@@ -169,11 +183,24 @@ namespace UnityEngine
         public Vector3 position;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Quaternion rotation = Quaternion.identity;
+        internal readonly List<Transform> Children = new List<Transform>();
+
+        public Transform parent { get; private set; }
 
         public Vector3 localPosition
         {
             get { return position; }
             set { position = value; }
+        }
+
+        /// <summary>
+        /// Sends no activation messages: the host parents objects while they are inactive.
+        /// </summary>
+        public void SetParent(Transform value)
+        {
+            parent?.Children.Remove(this);
+            parent = value;
+            value?.Children.Add(this);
         }
 
         public void Translate(Vector3 translation)

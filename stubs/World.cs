@@ -141,7 +141,7 @@ namespace UnityEngine
                 behaviour.Awoken = true;
                 Send(behaviour, "Awake");
             }
-            if (behaviour.gameObject.activeSelf && behaviour.Enabled && !behaviour.Live)
+            if (behaviour.gameObject.activeInHierarchy && behaviour.Enabled && !behaviour.Live)
             {
                 behaviour.Live = true;
                 Send(behaviour, "OnEnable");

@@ -185,6 +185,16 @@ public class JobTests : Harness
 
         PlayUntilOut(GameManager.GameState.InGameTwo);
         Assert.Equal(GameManager.GameState.GameEnd, State);
+
+        // The same buttons wake again with their screens in a second game.
+        Click("playagain");
+        PlayUntilOut(GameManager.GameState.InGameOne);
+        Run("wait 1");
+        Click("adcontinue");
+        Run("wait 1.5", "ad finish");
+        Click("respawn");
+        Run("wait 2");
+        Assert.Equal(GameManager.GameState.InGameTwo, State);
     }
 
     [Fact]
