@@ -20,6 +20,11 @@ namespace UnityEngine
             get { return new Vector2(0, 1); }
         }
 
+        public static Vector2 zero
+        {
+            get { return new Vector2(0, 0); }
+        }
+
         public static Vector2 operator -(Vector2 v)
         {
             return new Vector2(-v.x, -v.y);

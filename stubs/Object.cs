@@ -24,6 +24,13 @@ namespace UnityEngine
         {
             return World.Clone(original, position, rotation);
         }
+
+        /// <summary>
+        /// The game destroys only textures, which hold no native memory here.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+        }
     }
 
     public class GameObject : Object

@@ -161,7 +161,7 @@ namespace UnityEngine
         RGB24,
     }
 
-    public class Texture2D
+    public class Texture2D : Object
     {
         private readonly int _width;
         private readonly int _height;

@@ -48,6 +48,15 @@ public class JobTests : Harness
         Assert.Equal(GameManager.GameState.InGameOne, State);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<TutorialIcon>());
         Assert.Contains("ScoreText: Score: 00:00", Program.Screen(Scene));
+
+        PlayUntilOut(GameManager.GameState.InGameOne);
+        Click("end");
+        Click("close");
+        Scene.GameManager.ShowedTutorial = false;
+        Click("start");
+        Run("wait 3");
+        Assert.Equal(GameManager.GameState.TutorialScreen, State);
+        Assert.Contains("tutorial Tap at 1223 672", Program.Screen(Scene));
     }
 
     [Fact]
@@ -218,6 +227,10 @@ public class JobTests : Harness
         Click("start");
         Run("wait 1.5");
         Assert.Equal(GameManager.GameState.InGameOne, State);
+        bool hidden = false;
+        Scene.GameOverScreen.Hide(() => hidden = true);
+        Run("wait 1");
+        Assert.True(hidden);
     }
 
     [Fact]
@@ -304,7 +317,8 @@ public class JobTests : Harness
         Assert.False(box.Intersects(new TwoDimensionalBoundingBox(0, -3.5f, 1)));
         Assert.Equal(2, box.BoundsDistance(0, 3));
         Assert.Equal(2, box.BoundsDistance(-3, 0));
-        Assert.Equal(-1, box.BoundsDistance(0, 0.5f));
+        Assert.Equal(-0.5f, box.BoundsDistance(0, 0.5f));
+        Assert.Equal(0, box.BoundsDistance(1, 0));
         Assert.Equal(5, box.BoundsDistance(4, 5));
     }
 }

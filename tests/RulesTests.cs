@@ -47,7 +47,7 @@ public class RulesTests : Harness
         };
         var kills = new[] { 2, 23, 70 };
         var facts = new[] { "The equivalent of: low", "The equivalent of: mid", "high" };
-        var second = new[] { "low", "mid", "" };
+        var second = new[] { "low", "mid", "high" };
 
         for (int i = 0; i < kills.Length; i++)
         {
@@ -108,6 +108,7 @@ public class RulesTests : Harness
         Scene.WaveDataProcessor.BosozokuSpawner.Spawn(0);
         var bosozoku = UnityEngine.Object.FindObjectsOfType<Bosozoku>().Single();
         bosozoku.transform.position = new Vector3(0, 0, 0);
+        Run("swipe 960 1000 960 800");
         Run("swipe 960 600 960 540");
         Run("swipe 800 620 1100 540");
         Assert.True(bosozoku.gameObject.activeSelf);

@@ -23,8 +23,8 @@ public class DotTextAnimator : MonoBehaviour
 
     void Update()
     {
-        // Uses unscaled fixed step, so the dots keep animating while time is paused or slowed.
-        elapsed += Time.fixedUnscaledDeltaTime;
+        // Uses unscaled time, so the dots keep animating while time is paused or slowed.
+        elapsed += Time.unscaledDeltaTime;
         if (elapsed >= UpdateInterval)
         {
             state++;

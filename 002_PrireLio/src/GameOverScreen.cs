@@ -73,9 +73,9 @@ public class GameOverScreen : ShowableScreen
                 }
                 else if (a == KillCountStrings.Length - 1)
                 {
-                    // Above the top band the string is shown without the "equivalent" prefix and
-                    // factString stays empty, so the second kill text is blank.
-                    KillFact.text = GetString(KillCountStrings[a]);
+                    // Above the top band the string is shown without the "equivalent" prefix.
+                    factString = GetString(KillCountStrings[a]);
+                    KillFact.text = factString;
                     break;
                 }
             }
@@ -90,14 +90,14 @@ public class GameOverScreen : ShowableScreen
     }
 
     /// <summary>
-    /// The onFinish argument is ignored; only the parent is deactivated once the base hide
-    /// completes.
+    /// The parent is deactivated once the base hide completes, then onFinish runs.
     /// </summary>
     public override void Hide(Action onFinish)
     {
         base.Hide(() =>
         {
             Parent.SetActive(false);
+            onFinish.Execute();
         });
     }
 

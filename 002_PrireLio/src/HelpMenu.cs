@@ -41,9 +41,8 @@ public class HelpMenu : ShowableScreen
 
     public override void Hide(System.Action onFinish = null)
     {
-        base.Hide(onFinish);
+        base.Hide(null);
 
-        // The same onFinish is passed to both hides, so it can run twice.
         Underlay.Hide(onFinish);
 
         ExpandButton.transform.localScale = new Vector3(1, 1, 1);

@@ -24,8 +24,8 @@ public class InputSystem : MonoBehaviour
 	List<IInteractable> currentHover = new List<IInteractable>();
 
     /// <summary>
-    /// Hover is rebuilt every frame from a downward 2D raycast at the pointer, so anything under
-    /// the pointer line receives tap and swipe events.
+    /// Hover is rebuilt every frame from a 2D raycast at the pointer, so anything under the
+    /// pointer receives tap and swipe events.
     /// </summary>
     void Update()
     {
@@ -33,7 +33,7 @@ public class InputSystem : MonoBehaviour
 
 		currentHover.Clear();
 
-		var res = Physics2D.RaycastAll(worldPos, -Vector2.up);
+		var res = Physics2D.RaycastAll(worldPos, Vector2.zero);
 		foreach(var r in res)
 		{
 			var look = r.collider.gameObject.GetComponent<BaseInteractable>();

@@ -47,6 +47,7 @@ public class SharingManager : Singleton<SharingManager>
         yield return new WaitForSeconds(overlay != null ? overlay.EaseTime : 0f);
         Debug.Log("SUBJECT8: Wrote texture, saving");
         byte[] dataToSave = texture.EncodeToPNG();
+        Destroy(texture);
         string name = "Subject8Screenshot.png";
         string destination = Path.Combine(Application.persistentDataPath, name);
         // The fixed file name means each share replaces the previous image.

@@ -91,7 +91,7 @@ public class SpecterTracker : Singleton<SpecterTracker>
     {
         var center = specter.transform.position;
 
-        var specterBot = center.y - rect.y - rect.height / 2;
+        var specterBot = center.y + rect.y - rect.height / 2;
         var specterTop = center.y + rect.y + rect.height / 2;
         if ((startPoint.y < specterBot && endPoint.y < specterBot) || (startPoint.y > specterTop && endPoint.y > specterTop))
         {
@@ -99,7 +99,7 @@ public class SpecterTracker : Singleton<SpecterTracker>
         }
 
         var specterLeft = center.x + rect.x - rect.width / 2;
-        var specterRight = center.x - rect.x + rect.width / 2;
+        var specterRight = center.x + rect.x + rect.width / 2;
         if ((startPoint.x < specterLeft && endPoint.x < specterLeft) || (startPoint.x > specterRight && endPoint.x > specterRight))
         {
             return false;

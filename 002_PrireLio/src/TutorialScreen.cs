@@ -42,9 +42,11 @@ public class TutorialIcon : BaseInteractable
         if(_waitingToKill == false) { return; }
         _framesElapsed++;
 
-        // OnKill keeps firing every frame after the wait, as _waitingToKill is never reset.
+        // OnKill fires once after the wait; the icon is then ready for the next showing.
         if(_framesElapsed > FramesToWaitBeforeAdvance)
         {
+            _waitingToKill = false;
+            _framesElapsed = 0;
             OnKill?.Invoke();
         }
     }

@@ -20,10 +20,10 @@ namespace PrireLio
             {
                 if (_instance == null)
                 {
-                    GameObject obj = new GameObject(typeof(T).GetType().ToString());
+                    // AddComponent runs Awake, which sets the instance and calls OnCreate.
+                    GameObject obj = new GameObject(typeof(T).ToString());
                     obj.AddComponent<T>();
                     _instance = obj.GetComponent<T>();
-                    _instance.OnCreate();
                 }
                 return _instance;
             }

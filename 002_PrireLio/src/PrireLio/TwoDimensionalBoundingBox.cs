@@ -71,7 +71,7 @@ namespace PrireLio
 
             if (yDist <= 0 && xDist <= 0)
             {
-                return Math.Min(xDist, yDist);
+                return Math.Max(xDist, yDist);
             }
 
             // Reached when neither distance is negative, giving the distance to the corner. For
