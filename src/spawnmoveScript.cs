@@ -6,7 +6,6 @@ public partial class spawnmoveScript : MonoBehaviour
 {
     public float Step;
     public float Offset;
-    public spawnmoveScript() {}
     public void Start()
     {
         // Captured once, so the wave stays centred on the starting top edge even though the object
@@ -17,18 +16,15 @@ public partial class spawnmoveScript : MonoBehaviour
     {
         Step += 0.05f;
         // Restarts the phase before the float grows large enough to lose precision.
-        if (!(Step <= 99999))
+        if (Step > 99999)
             Step = 2;
 
-        float position_1 = Mathf.Sin(Step) + Offset;
         Vector3 pos = transform.position;
-        pos.y = position_1;
+        pos.y = Mathf.Sin(Step) + Offset;
         transform.position = pos;
-        float position_2 = Mathf.Sin(Step) + Offset;
         pos = transform.position;
         // Z takes the same value as Y.
-        pos.z = position_2;
+        pos.z = Mathf.Sin(Step) + Offset;
         transform.position = pos;
     }
-    public void Main() {}
 }

@@ -5,10 +5,8 @@ using UnityEngine;
 public partial class specter_moveScript : MonoBehaviour
 {
     public float speed;
-    public specter_moveScript() {}
     /// <summary>
     /// Moves speed units per second along local negative X, independent of frame rate.
     /// </summary>
-    public void Update() {this.transform.Translate(new Vector3(-1, 0, 0) * speed * Time.deltaTime);}
-    public void Main() {}
+    public void Update() {transform.Translate(Vector3.left * speed * Time.deltaTime);}
 }
