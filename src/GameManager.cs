@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour
                 CamShakeJuicer.Disable();
                 AudioJuicer.Disable();
                 CameraJuicer.Instance.SetMode(CameraJuicer.JuiceMode.Smooth);
-                ScoreManager.CurrentMode = global::ScoreManager.Mode.HighScore;
+                ScoreManager.CurrentMode = ScoreManager.Mode.HighScore;
                 TrailManager.Instance.DisableLine();
                 break;
             case GameState.TutorialScreen:
@@ -221,7 +221,7 @@ public class GameManager : MonoBehaviour
                 // counting.
                 TotalKills = 0;
                 ActiveGame.SetActive(true);
-                ScoreManager.CurrentMode = global::ScoreManager.Mode.CurrentScore;
+                ScoreManager.CurrentMode = ScoreManager.Mode.CurrentScore;
                 ScoreManager.StartTimer();
                 ScoreUI.SetActive(true);
                 CamShakeJuicer.Enable();
@@ -257,7 +257,7 @@ public class GameManager : MonoBehaviour
                 TrailManager.Instance.DisableLine();
                 ScoreManager.ShowBestTime();
                 EndGameCanvas.SetActive(true);
-                ScoreManager.CurrentMode = global::ScoreManager.Mode.GameOver;
+                ScoreManager.CurrentMode = ScoreManager.Mode.GameOver;
                 EndGameScreen.Show();
                 break;
             default:

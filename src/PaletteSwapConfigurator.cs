@@ -47,8 +47,7 @@ public class PaletteSwapConfigurator : MonoBehaviour
         var swapList = new Vector4[ColorSettings.Length];
         for (int a = 0; a < ColorSettings.Length; a++)
         {
-            var toAdd = ColorSettings[a];
-            swapList[a] = toAdd.StartColor;
+            swapList[a] = ColorSettings[a].StartColor;
         }
 
         var choice = ColorSettings[index];

@@ -34,7 +34,7 @@ public class SharingManager : Singleton<SharingManager>
         float startY = 0;
         float width = Screen.width * 0.5f;
         int height = Screen.height;
-        var texture = new Texture2D((int)(width), height, TextureFormat.RGB24, true);
+        var texture = new Texture2D((int)width, height, TextureFormat.RGB24, true);
         texture.ReadPixels(new Rect(startX, startY, width, height), 0, 0);
         texture.Apply();
         // Fires right after the pixels are read, so callers may change the screen without it
