@@ -69,13 +69,12 @@ public class CameraJuicer : MonoBehaviour
 
     void DegradeJuice()
     {
-        // wasFull holds whether juice was already zero, so OnJuiceEnded fires only on the frame it
-        // drops to zero.
-        bool wasFull = _juice == 0;
+        // OnJuiceEnded fires only on the frame juice drops to zero.
+        bool wasEmpty = _juice == 0;
         _juice -= Time.deltaTime * JuiceDegradationRate;
         _juice = Mathf.Max(0, _juice);
 
-        if(!wasFull && _juice == 0 && OnJuiceEnded != null)
+        if(!wasEmpty && _juice == 0 && OnJuiceEnded != null)
         {
             OnJuiceEnded();
         }
@@ -93,9 +92,8 @@ public class CameraJuicer : MonoBehaviour
             return;
         }
 
-        float backupJuice = _juice;
         // For example, juice 30 of MaxJuice 60 gives 0.5.
-        float applyJuice = backupJuice / MaxJuice;
+        float applyJuice = _juice / MaxJuice;
         if (_juiceMode == JuiceMode.Pulse)
         {
             _currentJuicePulse += Time.deltaTime;
