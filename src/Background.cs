@@ -23,8 +23,8 @@ public class Background : MonoBehaviour
         // Wraps to 0..1 so the offset stays small as time grows; the texture must tile
         // horizontally.
         float offset = Mathf.Repeat(Time.time * speed, 1);
-        Vector2 vertical = new Vector2(offset, 0);
+        Vector2 textureOffset = new Vector2(offset, 0);
         // sharedMaterial changes every renderer using this material.
-        _renderer.sharedMaterial.SetTextureOffset("_MainTex", vertical);
+        _renderer.sharedMaterial.SetTextureOffset("_MainTex", textureOffset);
     }
 }

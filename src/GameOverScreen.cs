@@ -101,10 +101,10 @@ public class GameOverScreen : ShowableScreen
         });
     }
 
-    string GetString(KillCountBreakpoint killString)
+    string GetString(KillCountBreakpoint band)
     {
         // Each band needs at least one string; an empty array throws.
-        return killString.KillStrings[_rand.Next(killString.KillStrings.Length)];
+        return band.KillStrings[_rand.Next(band.KillStrings.Length)];
     }
 
     public void OnPlayAgainClick()

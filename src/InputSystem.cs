@@ -36,10 +36,10 @@ public class InputSystem : MonoBehaviour
 		var res = Physics2D.RaycastAll(worldPos, Vector2.zero);
 		foreach(var r in res)
 		{
-			var look = r.collider.gameObject.GetComponent<BaseInteractable>();
-			if(look != null)
+			var interactable = r.collider.gameObject.GetComponent<BaseInteractable>();
+			if(interactable != null)
 			{
-				currentHover.Add(look);
+				currentHover.Add(interactable);
 			}
 		}
 

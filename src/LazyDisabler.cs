@@ -13,13 +13,13 @@ public class LazyDisabler : MonoBehaviour
     {
         StopAllCoroutines();
         gameObject.SetActive(true);
-        StartCoroutine(DisableAfterX());
+        StartCoroutine(DisableAfterFrames());
     }
 
     /// <summary>
     /// Waits FrameCount rendered frames; zero disables on the first coroutine step.
     /// </summary>
-    IEnumerator DisableAfterX()
+    IEnumerator DisableAfterFrames()
     {
         for(int a = 0; a < FrameCount; a++)
         {

@@ -7,11 +7,11 @@ public class Spawner : MonoBehaviour
 
     public void Spawn(float speed)
     {
-        var minion = AssignedPool.GetEnemy();
+        var enemy = AssignedPool.GetEnemy();
            
-        minion.transform.position = transform.position;
-        minion.Speed = speed;
+        enemy.transform.position = transform.position;
+        enemy.Speed = speed;
         // OnSpawned is called last so it sees the final position and speed.
-        minion.OnSpawned();
+        enemy.OnSpawned();
     }
 }

@@ -10,20 +10,20 @@ public class TapPool : Singleton<TapPool>
 
     public void ShowTap(Vector3 location)
     {
-        GameObject taps = null;
+        GameObject tap;
         if (Taps.Count > 0)
         {
             // Reuses a pooled instance first and instantiates only when the pool is empty.
-            taps = Taps[0];
+            tap = Taps[0];
             Taps.RemoveAt(0);
         }
         else
         {
-            taps = Instantiate(TapGO, location, Quaternion.identity);
+            tap = Instantiate(TapGO, location, Quaternion.identity);
         }
 
-        taps.transform.position = location;
-        taps.SetActive(true);
+        tap.transform.position = location;
+        tap.SetActive(true);
     }
 
     public void ReturnTap(GameObject tap)

@@ -43,12 +43,12 @@ namespace PrireLio
 
             // Per axis, the boxes overlap when either edge of the other box falls within this
             // span, or this span lies wholly inside the other's.
-            bool minXExtendsOnto = (maxX <= selfMaxX && maxX >= selfMinX) || (minX <= selfMaxX && minX >= selfMinX);
-            bool maxXContainsOnto = (selfMaxX <= maxX && selfMinX >= minX);
-            bool minYExtendsOnto = (maxY <= selfMaxY && maxY >= selfMinY) || (minY <= selfMaxY && minY >= selfMinY);
-            bool maxYContainsOnto = (selfMinY >= minY && selfMaxY <= maxY);
+            bool xEdgeWithin = (maxX <= selfMaxX && maxX >= selfMinX) || (minX <= selfMaxX && minX >= selfMinX);
+            bool xSpanInside = (selfMaxX <= maxX && selfMinX >= minX);
+            bool yEdgeWithin = (maxY <= selfMaxY && maxY >= selfMinY) || (minY <= selfMaxY && minY >= selfMinY);
+            bool ySpanInside = (selfMinY >= minY && selfMaxY <= maxY);
 
-            return (minXExtendsOnto || maxXContainsOnto) && (minYExtendsOnto || maxYContainsOnto);
+            return (xEdgeWithin || xSpanInside) && (yEdgeWithin || ySpanInside);
         }
 
         // Calculates the signed distance between a point and the given bounds
