@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, through the game's own classes in the host's scene.
+/// The rules play rests on, through the game's own classes in the host's scene.
 /// </summary>
 public class RulesTests : Harness
 {
@@ -194,7 +194,7 @@ public class RulesTests : Harness
     }
 
     [Fact]
-    public void PartScripts_SpawnMoveBobsAndRestartsItsPhase_SpecterMoveWalksAtSpeed()
+    public void OlderScripts_SpawnMoveBobsAndRestartsItsPhase_SpecterMoveWalksAtSpeed()
     {
         var bob = new GameObject("bob");
         bob.transform.position = new Vector3(0, 2, 0);

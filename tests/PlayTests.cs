@@ -7,9 +7,9 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// One test a job, through the scene and the host's commands.
+/// What a player does, through the scene and the host's commands.
 /// </summary>
-public class JobTests : Harness
+public class PlayTests : Harness
 {
     [Fact]
     public void Start_ShowsTheTitleWithTheBestTime()
